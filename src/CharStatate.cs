@@ -1,0 +1,19 @@
+using UnityEngine;
+
+/// <summary>
+/// A component with empty Start and Update methods.
+/// </summary>
+public class CharStatate : MonoBehaviour
+{
+    // Start is called before the first frame update
+    void Start()
+    {
+        
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+        
+    }
+}

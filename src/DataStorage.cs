@@ -1,0 +1,10 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Holds the selected language as an integer.
+/// </summary>
+public class DataStorage : MonoBehaviour
+{
+    public int Language;
+}

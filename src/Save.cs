@@ -1,0 +1,10 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// A MonoBehaviour with no members.
+/// </summary>
+public class Save : MonoBehaviour {
+
+    
+}
