@@ -1,19 +1,11 @@
-using System.Linq;
 using UnityEngine;
 using Xunit;
-
-[assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 /// <summary>
 /// The level's own objects (J9-J18), each standing in a scene that the frame loop runs.
 /// </summary>
-public class LevelObjectTests
+public class LevelObjectTests : SceneTest
 {
-    public LevelObjectTests()
-    {
-        Host.Clear();
-    }
-
     [Fact]
     public void BlockMovesThroughItsDamageSpritesAndBreaksPastTheLast()
     {
