@@ -164,6 +164,9 @@ namespace UnityEngine
         public static float Atan2(float y, float x) => MathF.Atan2(y, x);
     }
 
+    /// <summary>
+    /// Seeded, so that a run repeats.
+    /// </summary>
     public static class Random
     {
         private static readonly System.Random random = new System.Random(0);
