@@ -123,7 +123,7 @@ public class Level
         return FormattableString.Invariant($"{frame} pos=({p.x:0.00}, {p.y:0.00}) hearts={Herts.Count(h => h.sprite == FullHp)} dash={DashImage.fillAmount:0.00} tp={TpImage.fillAmount:0.00} parry={ParryIcon.fillAmount:0.00} ult={UltFill.fillAmount:0.00} state={States.First(state.IsName)} enemy={enemy} portals={Health.portalCount}");
     }
 
-    private static GameObject Make(string name, float x, float y, int layer = 0, string tag = "Untagged")
+    public static GameObject Make(string name, float x = 0, float y = 0, int layer = 0, string tag = "Untagged")
     {
         var go = new GameObject(name) { layer = layer, tag = tag };
         go.transform.position = new Vector3(x, y, 0);

@@ -1,6 +1,7 @@
 using UnityEngine;
 using UnityEngine.Rendering.Universal;
 using Xunit;
+using static Level;
 
 /// <summary>
 /// The level's own objects (J9-J18), each standing in a scene that the frame loop runs.
@@ -38,9 +39,7 @@ public class LevelObjectTests : SceneTest
     [Fact]
     public void GunTurnsTowardTheMouseAndSitsOnGunPos()
     {
-        GameObject cam = Make("Main Camera");
-        cam.tag = "MainCamera";
-        cam.AddComponent<Camera>();
+        Make("Main Camera", tag: "MainCamera").AddComponent<Camera>();
         Make("GunPos", 2, 1);
         GameObject gun = Make("Gun");
         Host.Set(gun.AddComponent<PlayerGunCenture>(), ("lerp", 50), ("offSet", 30));

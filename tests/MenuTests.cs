@@ -2,6 +2,7 @@ using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static Level;
 
 /// <summary>
 /// The menu, the blood setting and the small effects (J19-J25). A button's method is called as

@@ -265,9 +265,7 @@ public class PlayerTests : SceneTest
         Assert.Equal(1f, cam.y, 3);
         Assert.Equal(-10f, cam.z, 3);
 
-        var stop = new GameObject("CameraStop") { layer = Level.CameraStopLayer };
-        stop.AddComponent<BoxCollider2D>();
-        stop.transform.position = new Vector3(cam.x, cam.y - 1, 0);
+        Level.Make("CameraStop", cam.x, cam.y - 1, Level.CameraStopLayer).AddComponent<BoxCollider2D>();
         Frames(5, KeyCode.RightArrow);
         Assert.Equal(cam, level.MainCamera.transform.position);
     }

@@ -25,16 +25,9 @@ public abstract class SceneTest
 
     protected static int Count(string name) => Host.objects.Count(g => g.name == name);
 
-    protected static GameObject Make(string name, float x = 0, float y = 0, int layer = 0)
-    {
-        var go = new GameObject(name) { layer = layer };
-        go.transform.position = new Vector3(x, y, 0);
-        return go;
-    }
-
     protected static EnemyHealth Enemy(float x, long hp)
     {
-        GameObject go = Make("Enemy", x, 0, Level.EnemyLayer);
+        GameObject go = Level.Make("Enemy", x, 0, Level.EnemyLayer);
         go.AddComponent<BoxCollider2D>();
         EnemyHealth enemy = go.AddComponent<EnemyHealth>();
         enemy.hp = hp;

@@ -112,7 +112,7 @@ namespace UnityEngine
             : value;
 
         public static T FindObjectOfType<T>() where T : Object =>
-            Host.Live().SelectMany(g => g.components).OfType<T>().FirstOrDefault(c => !c.destroyed);
+            Host.Components<T>().FirstOrDefault();
     }
 
     public class Component : Object

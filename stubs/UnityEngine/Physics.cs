@@ -132,14 +132,14 @@ namespace UnityEngine
         }
 
         private static IEnumerable<Collider2D> Colliders() =>
-            Host.Live().SelectMany(g => g.components).OfType<Collider2D>().Where(c => c.enabled && !c.destroyed);
+            Host.Components<Collider2D>().Where(c => c.enabled);
 
         /// <summary>
         /// One fixed step: bodies move, then new overlaps are reported.
         /// </summary>
         internal static void Step()
         {
-            foreach (Rigidbody2D body in Host.Live().SelectMany(g => g.components).OfType<Rigidbody2D>().Where(b => !b.destroyed).ToList())
+            foreach (Rigidbody2D body in Host.Components<Rigidbody2D>().ToList())
             {
                 body.transform.position += (Vector3)(body.velocity * Time.fixedDeltaTime);
             }
