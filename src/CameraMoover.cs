@@ -23,9 +23,8 @@ public class CameraMoover : MonoBehaviour
          if (Physics2D.BoxCast(new Vector2(transform.position.x, transform.position.y - YOffset), BoxSize, 0f,
                 new Vector2(transform.position.x, transform.position.y - YOffset), 0f, mask).collider == null)
          {
-            // Uses fixedDeltaTime inside LateUpdate, so the follow rate is per frame rather than
-            // per second. Z is pinned at -10.
-            transform.position =Vector3.Lerp(transform.position,new Vector3(target.position.x, target.position.y + YOffset, -10f), speed * Time.fixedDeltaTime);
+            // Z is pinned at -10.
+            transform.position =Vector3.Lerp(transform.position,new Vector3(target.position.x, target.position.y + YOffset, -10f), speed * Time.deltaTime);
          }
       }
    }

@@ -34,10 +34,10 @@ public class Platform : MonoBehaviour {
             else {
                 Physics2D.IgnoreCollision(gameObject.GetComponent<Collider2D>(), playerObg.gameObject.GetComponent<Collider2D>(), false);
             }
-            // Solid only while the player is more than 0.2 above HeighestPoint, Down is not held
-            // and no dash is running; X plus Down makes it solid regardless.
+            // Solid only while the player is more than 0.2 above HeighestPoint, Down is not held,
+            // no dash is running and X plus Down is not held.
             if (playerObg.transform.position.y > HeighestPoint.position.y + 0.2f && Input.GetKey(KeyCode.DownArrow) == false && playerObg.GetComponent<PlayerHealth>().dashing == false
-                || Input.GetKey(KeyCode.X) && Input.GetKey(KeyCode.DownArrow)) {
+                && !(Input.GetKey(KeyCode.X) && Input.GetKey(KeyCode.DownArrow))) {
                 Physics2D.IgnoreCollision(gameObject.GetComponent<Collider2D>(), playerObg.gameObject.GetComponent<Collider2D>(), false);
             }
             else {

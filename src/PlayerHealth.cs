@@ -192,12 +192,10 @@ public class PlayerHealth : MonoBehaviour {
         // Hit rewards can push ultFill past 1, so it is clamped before the bar is eased toward it.
         ultFill = Mathf.Clamp(ultFill, 0, 1);
         if(FirstCharUltFill.fillAmount < ultFill) {
-            // Uses fixedDeltaTime inside a per-frame method, so the bar's speed depends on frame
-            // rate.
-            FirstCharUltFill.fillAmount += ammountadd * Time.fixedDeltaTime;
+            FirstCharUltFill.fillAmount += ammountadd * Time.deltaTime;
         }
         else if(FirstCharUltFill.fillAmount> ultFill) {
-            FirstCharUltFill.fillAmount -= ammountadd * Time.fixedDeltaTime;
+            FirstCharUltFill.fillAmount -= ammountadd * Time.deltaTime;
         }
         if (!anim.GetCurrentAnimatorStateInfo(0).IsName("FirstCharUlt") && playerController.CanMoove) {
             UltUse();

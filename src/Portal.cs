@@ -64,7 +64,7 @@ public class Portal : MonoBehaviour
         else
         {
             gameObject.GetComponent<SpriteRenderer>().material.SetFloat("_step",
-                gameObject.GetComponent<SpriteRenderer>().material.GetFloat("_step") + stepSpeed * Time.fixedDeltaTime);
+                Mathf.Min(gameObject.GetComponent<SpriteRenderer>().material.GetFloat("_step") + stepSpeed * Time.fixedDeltaTime, 1f));
         }
 
         // Destroying a portal also destroys its partner. OnDestroy lowers the player's portalCount

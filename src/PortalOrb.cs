@@ -22,6 +22,7 @@ public class PortalOrb : MonoBehaviour
 
     private void FixedUpdate()
     {
+        if (OtherPortal == null) return;
         transform.position = Vector2.MoveTowards(transform.position, OtherPortal.position, speed*Time.fixedDeltaTime);
         
         // Exact equality holds because MoveTowards lands exactly on the target once it is within

@@ -21,9 +21,9 @@ public class blood : MonoBehaviour
     {
         if (collision != null)
         {
-            // The upper bound is exclusive, so i is -1 or 0. Contact either pushes right or
+            // The upper bound is exclusive, so i is -1, 0 or 1. Contact pushes right, left or
             // applies no force.
-            int i = Random.Range(-1, 1);
+            int i = Random.Range(-1, 2);
             
             gameObject.GetComponent<Rigidbody2D>().AddForce(Vector2.left * contactForce * i);
         }

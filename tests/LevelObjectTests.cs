@@ -9,7 +9,7 @@ using static Level;
 public class LevelObjectTests : SceneTest
 {
     [Fact]
-    public void PlatformIsSolidOnlyForAPlayerAboveIt()
+    public void PlatformIsSolidOnlyForAPlayerAboveItAndLetsXPlusDownDropThrough()
     {
         var level = new Level();
         GameObject platform = Make("Platform", 5, -2, 8);
@@ -24,7 +24,7 @@ public class LevelObjectTests : SceneTest
         Frames(1, KeyCode.DownArrow);
         Assert.True(Physics2D.GetIgnoreCollision(solid, player));
         Frames(1, KeyCode.DownArrow, KeyCode.X);
-        Assert.False(Physics2D.GetIgnoreCollision(solid, player));
+        Assert.True(Physics2D.GetIgnoreCollision(solid, player));
 
         Frames(1);
         Frames(2, KeyCode.C);

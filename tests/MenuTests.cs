@@ -78,8 +78,7 @@ public class MenuTests : SceneTest
         var drops = Host.objects.Where(g => g.name == "Blood(Clone)").ToList();
         Assert.All(drops, d => Assert.InRange(d.transform.localScale.x, 0.01f, 0.99f));
         float[] pushes = drops.Select(d => d.GetComponent<Rigidbody2D>().velocity.x).ToArray();
-        Assert.All(pushes, v => Assert.True(v >= 0));
-        Assert.True(pushes.Sum() > 0);
+        Assert.Contains(pushes, v => v != 0);
 
         PlayerPrefs.SetInt("blood", 1);
         Frames(12);

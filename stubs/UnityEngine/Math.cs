@@ -162,6 +162,8 @@ namespace UnityEngine
         public static float Clamp(float value, float min, float max) => value < min ? min : value > max ? max : value;
 
         public static float Atan2(float y, float x) => MathF.Atan2(y, x);
+
+        public static float Min(float a, float b) => MathF.Min(a, b);
     }
 
     /// <summary>
