@@ -36,7 +36,7 @@ public class PlayerController : MonoBehaviour {
     public bool visGizm;
 
     [Header("flip")]
-    private bool isRight;
+    private bool isFacingLeft;
     private bool isJumped;
 
     private Animator anim;
@@ -151,12 +151,11 @@ public class PlayerController : MonoBehaviour {
 
         _rb.velocity = new Vector2(horMoove, _rb.velocity.y);
 
-        // isRight is true when the sprite faces left, so moving right while isRight is set flips
-        // it back.
-        if (horMoove > 0 && isRight) {
+        // Moving against the facing direction flips the sprite.
+        if (horMoove > 0 && isFacingLeft) {
             Flip();
         }
-        if (horMoove < 0 && !isRight) {
+        if (horMoove < 0 && !isFacingLeft) {
             Flip();
         }
     }
@@ -187,7 +186,7 @@ public class PlayerController : MonoBehaviour {
     }
 
     private void Flip() {
-        isRight = !isRight;
+        isFacingLeft = !isFacingLeft;
         Vector2 scr = transform.localScale;
         scr.x *= -1;
         transform.localScale = scr;
