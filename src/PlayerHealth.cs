@@ -354,10 +354,10 @@ public class PlayerHealth : MonoBehaviour {
 
     public void FirstCharUltNearDamage() {
         RaycastHit2D[] hits = Physics2D.CircleCastAll(transform.position, FirstCharUltNearDamageradius, transform.position, 0, FirstCharUltNearDamageenemymask);
-        foreach (RaycastHit2D i in hits) {          
+        foreach (RaycastHit2D hit in hits) {          
             // Every collider on the mask must have EnemyHealth, or this throws.
-            i.collider.gameObject.GetComponent<EnemyHealth>().TakeDamage(2);
-            print(i.collider.gameObject.GetComponent<EnemyHealth>().hp);
+            hit.collider.gameObject.GetComponent<EnemyHealth>().TakeDamage(2);
+            print(hit.collider.gameObject.GetComponent<EnemyHealth>().hp);
         }
     }
 

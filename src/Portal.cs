@@ -81,13 +81,13 @@ public class Portal : MonoBehaviour
     private void LateUpdate()
     {
         // A zero-distance BoxCast acts as an overlap test at the portal position.
-        var sphere = Physics2D.BoxCast(transform.position, size, 0f, transform.position, 0f, playerMask);
+        var hit = Physics2D.BoxCast(transform.position, size, 0f, transform.position, 0f, playerMask);
 
-        if (sphere.collider != null && otherPortal != null && cd <= 0f)
+        if (hit.collider != null && otherPortal != null && cd <= 0f)
         {
             // Moves the player onto the partner and resets the partner's cooldown, so the player
             // is not sent straight back.
-            sphere.collider.gameObject.transform.position = otherPortal.transform.position;
+            hit.collider.gameObject.transform.position = otherPortal.transform.position;
 
             otherPortal.GetComponent<Portal>().cd = startcd;
 
