@@ -4,7 +4,7 @@ using Xunit;
 using static Level;
 
 /// <summary>
-/// The level's own objects (J9-J18), each standing in a scene that the frame loop runs.
+/// The level's own objects, each standing in a scene that the frame loop runs.
 /// </summary>
 public class LevelObjectTests : SceneTest
 {

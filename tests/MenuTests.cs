@@ -5,7 +5,7 @@ using Xunit;
 using static Level;
 
 /// <summary>
-/// The menu, the blood setting and the small effects (J19-J25). A button's method is called as
+/// The menu, the blood setting and the small effects. A button's method is called as
 /// Unity's Button calls it; the rest runs in the frame loop.
 /// </summary>
 public class MenuTests : SceneTest

@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The player's jobs (J1-J8) on the example's level scene.
+/// The player's jobs on the example's level scene.
 /// </summary>
 public class PlayerTests : SceneTest
 {
