@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The player's jobs on the example's level scene.
+/// The player's moves, attacks and abilities on the example's level scene.
 /// </summary>
 public class PlayerTests : SceneTest
 {
